@@ -148,7 +148,7 @@ namespace TransModel
                 }
 
                 string res = isoObj.pan_02.value;
-                if (res.Length < 11 && res.Length > 4)
+                if (res.Length <= 11 && res.Length > 4)
                 {
                     // Shows only the last four digits and stars out the rest. Example:
                     // "1234567890" (10 digits) becomes "******7890". A value of 4 or fewer
@@ -158,8 +158,7 @@ namespace TransModel
                 else if (res.Length > 11)
                 {
                     // Keeps the first six and last four digits and stars out the middle. Example:
-                    // a 16-digit PAN keeps 6 + 4 digits with 6 stars between. A PAN of exactly 11
-                    // characters matches neither branch and is returned unmasked.
+                    // a 16-digit PAN keeps 6 + 4 digits with 6 stars between.
                     res = res.Substring(0, 6) + "".PadLeft(res.Length - 10, '*') + res.Substring(res.Length - 4, 4);
                 }
 
@@ -302,27 +301,29 @@ namespace TransModel
 
                 if (!string.IsNullOrEmpty(isoObj.addendum1Settl_104.value))
                 {
-                    // Each addendum is parsed on its own. An addendum with no B0/B2 tags adds ""
-                    // but can still add a ", " separator, so the result may contain empty entries.
+                    // Each addendum is parsed on its own. The ", " separator goes in only between
+                    // two non-empty tag values.
                     res = GetTagBValueFromString(isoObj.addendum1Settl_104.value.Trim());
                 }
 
                 if (!string.IsNullOrEmpty(isoObj.addendum1_111.value))
                 {
-                    if (!string.IsNullOrEmpty(res))
+                    string tagValue = GetTagBValueFromString(isoObj.addendum1_111.value.Trim());
+                    if (!string.IsNullOrEmpty(res) && !string.IsNullOrEmpty(tagValue))
                     {
                         res += ", ";
                     }
-                    res += GetTagBValueFromString(isoObj.addendum1_111.value.Trim());
+                    res += tagValue;
                 }
 
                 if (!string.IsNullOrEmpty(isoObj.addendum2_113.value))
                 {
-                    if (!string.IsNullOrEmpty(res))
+                    string tagValue = GetTagBValueFromString(isoObj.addendum2_113.value.Trim());
+                    if (!string.IsNullOrEmpty(res) && !string.IsNullOrEmpty(tagValue))
                     {
                         res += ", ";
                     }
-                    res += GetTagBValueFromString(isoObj.addendum2_113.value.Trim());
+                    res += tagValue;
                 }
 
                 return res;
@@ -394,9 +395,8 @@ namespace TransModel
             // Decodes the whole buffer as UTF-8 before taking 19 characters. A buffer that decodes
             // to fewer than 19 characters throws.
             m_CardNumber	= System.Text.Encoding.UTF8.GetString(buffer).Substring(0, CARD_LEN);
-            // The last byte is stored as its raw numeric value. The char constructor instead
-            // converts an ASCII digit by subtracting '0'.
-            m_Neg			= buffer[buffer.Length - 1];
+            // The last byte is an ASCII digit, converted as the char constructor does.
+            m_Neg			= buffer[buffer.Length - 1] - '0';
             m_bWriteToFile	= false;
         }
         
