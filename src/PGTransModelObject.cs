@@ -537,7 +537,7 @@ namespace TransModel
 
         public void SetSolek(int solek, string currency, string typeTran, string amount, string mtiCode)
         {
-            RepeatSolek repeatSolekSums = null;
+            RepeatSolek repeatSolek = null;
             int trType = 0;
             long amountOfTran = 0;
             int mtiType = 0;
@@ -568,23 +568,23 @@ namespace TransModel
             }
             catch { } // Do nothing
 
-            // Find reapitSolek
+            // Find repeatSolek
             foreach (RepeatSolek repSol in this.repeatSolekSums)
             {
                 if (solek == repSol.Solek)
                 {
-                    repeatSolekSums = repSol;
+                    repeatSolek = repSol;
                     break;
                 }
             }
             // if not - create new
-            if (repeatSolekSums == null)
+            if (repeatSolek == null)
             {
-                repeatSolekSums = new RepeatSolek(solek);
+                repeatSolek = new RepeatSolek(solek);
                 RepeatSolek[] arrayRepSol = new RepeatSolek[this.repeatSolekSums.Length + 1];
                 System.Array.Copy(this.repeatSolekSums, 0, arrayRepSol, 0, this.repeatSolekSums.Length);
                 this.repeatSolekSums = arrayRepSol;
-                this.repeatSolekSums[this.repeatSolekSums.Length - 1] = repeatSolekSums;
+                this.repeatSolekSums[this.repeatSolekSums.Length - 1] = repeatSolek;
             }
 
             // Set sums and num
@@ -604,7 +604,7 @@ namespace TransModel
             }
 
             // Set Debit/Credit
-            repeatSolekSums.SetByCurrency(currency, isDebit, amountOfTran);
+            repeatSolek.SetByCurrency(currency, isDebit, amountOfTran);
         }
 
         /// <summary>
@@ -752,37 +752,37 @@ namespace TransModel
         {
         }
 
-        public RepeatSolek(int so)
+        public RepeatSolek(int solek)
         {
-            Solek = so;
+            Solek = solek;
             repeatByCurrencySums = new RepeatByCurrency[0];
         }
 
         public void SetByCurrency(string currency, bool isDebit, long amountOfTran)
         {
-            RepeatByCurrency repeatByCurrencySums = null;
+            RepeatByCurrency repeatByCurrency = null;
 
             // Find by currency
             foreach (RepeatByCurrency repBC in this.repeatByCurrencySums)
             {
                 if (currency == repBC.Currency)
                 {
-                    repeatByCurrencySums = repBC;
+                    repeatByCurrency = repBC;
                     break;
                 }
             }
             // if not - create new
-            if (repeatByCurrencySums == null)
+            if (repeatByCurrency == null)
             {
-                repeatByCurrencySums = new RepeatByCurrency(currency);
+                repeatByCurrency = new RepeatByCurrency(currency);
                 RepeatByCurrency[] arrayRepBC = new RepeatByCurrency[this.repeatByCurrencySums.Length + 1];
                 System.Array.Copy(this.repeatByCurrencySums, 0, arrayRepBC, 0, this.repeatByCurrencySums.Length);
                 this.repeatByCurrencySums = arrayRepBC;
-                this.repeatByCurrencySums[this.repeatByCurrencySums.Length - 1] = repeatByCurrencySums;
+                this.repeatByCurrencySums[this.repeatByCurrencySums.Length - 1] = repeatByCurrency;
             }
 
             // Set sums and num
-            repeatByCurrencySums.SetSumsByCurrency(isDebit, amountOfTran);
+            repeatByCurrency.SetSumsByCurrency(isDebit, amountOfTran);
         }
     }
 
